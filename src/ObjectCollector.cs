@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty component with no fields or behaviour.
+/// </summary>
+public class ObjectCollector : MonoBehaviour {
+
+}
