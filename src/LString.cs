@@ -24,6 +24,8 @@ public class LString {
 	public static string DAILYBONUS="DAILYBONUS";
 	public static string DAY="DAY";
 	public static string COLLECT="COLLECT";
+	public static string ON="ON";
+	public static string OFF="OFF";
 	
 	// Performance 
 	public static string ENGINE = "ENGINE";

@@ -101,6 +101,9 @@ public class TextManager : MonoBehaviour {
         showPedalsText = GetText(LString.SHOWPEDALS);
         notificationsText = GetText(LString.NOTIFICATIONS);
 
+        onText = GetText(LString.ON);
+        offText = GetText(LString.OFF);
+
         noText = GetText(LString.NO);
         yesText = GetText(LString.YES);
 
