@@ -346,11 +346,14 @@ public static class LevelScene
         creator.segments.SetActive(false);
     }
 
+    /// <summary>The script sits by the front surface's renderer, which the engine tells when it is seen.</summary>
     static void Water()
     {
-        var water = Point("Water", null, 900f, -0.5f, typeof(WaterSurface)).GetComponent<WaterSurface>();
-        water.backSurfaceRenderer = WaterQuad("WaterBack", water.transform);
-        water.frontSurfaceRenderer = WaterQuad("WaterFront", water.transform);
+        Transform water = Point("Water", null, 900f, -0.5f);
+        Renderer back = WaterQuad("WaterBack", water);
+        var surface = WaterQuad("WaterFront", water).gameObject.AddComponent<WaterSurface>();
+        surface.backSurfaceRenderer = back;
+        surface.frontSurfaceRenderer = surface.GetComponent<Renderer>();
     }
 
     static Renderer WaterQuad(string name, Transform parent)
