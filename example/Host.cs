@@ -40,7 +40,8 @@ public static class Host
                 return "";
             case "click":
                 Button button = Find(w[1]).GetComponent<Button>();
-                if (button.interactable && button.isActiveAndEnabled)
+                // A screen transition lies over the whole screen and takes the taps while it is up.
+                if (button.interactable && button.isActiveAndEnabled && GameObject.Find("Transition") == null && GameObject.Find("LevelTransition") == null)
                     button.onClick.Invoke();
                 break;
             case "press":

@@ -1,6 +1,6 @@
 // Stand-in for the UI Extensions' HorizontalScrollSnap: the pages are its content's children, one
 // page width (its own width) apart; it opens on StartingScreen and GoToScreen scrolls the content
-// to a page over the frames, raising its events as a swipe would.
+// to one of its pages over the frames, raising its events as a swipe would.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI.Extensions
@@ -33,7 +33,7 @@ namespace UnityEngine.UI.Extensions
 
         public void GoToScreen(int screenIndex)
         {
-            if (screenIndex < 0 || screenIndex == targetPage || (started && targetPage < 0 && screenIndex == _currentPage && content.offsetMin.x == -screenIndex * PageWidth))
+            if (screenIndex < 0 || screenIndex >= content.childCount || screenIndex == targetPage || (started && targetPage < 0 && screenIndex == _currentPage && content.offsetMin.x == -screenIndex * PageWidth))
                 return;
             if (targetPage < 0)
                 OnSelectionChangeStartEvent.Invoke();
