@@ -142,8 +142,15 @@ public class MenuController : MonoBehaviour
 
             SetBottomPanels();
 
-            MapButtonIn();
-            UpgradePanelIn();
+            if (GameData.IsCarUnlocked(GameData.GetActualCarIndex()))
+            {
+                MapButtonIn();
+                UpgradePanelIn();
+            }
+            else
+            {
+                BuyPanelIn();
+            }
         }
         else
         {
