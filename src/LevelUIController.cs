@@ -598,16 +598,11 @@ public class LevelUIController : MonoBehaviour
         {
             if (currentStars[i])
             {
-                // Collected stars are packed into the leftmost images by collectedStars, but
-                // uncollected ones use their own index i. With stars {false, true}, image 0 is
-                // first set to the default sprite and then overwritten with the collected one, and
-                // image 1 is never touched.
-                resultScreen_starImgs[collectedStars].sprite = resultScreen_collectedStarSprite;
-                LeanTween.scale(resultScreen_starImgs[collectedStars].gameObject, Vector2.one * 1.1f, 0.4f).setEase(LeanTweenType.easeOutBack).setDelay(0.4f + collectedStars * 0.6f);
-                // The sound delay steps by 0.4s per star while the scale tween steps by 0.6s, so
-                // the second and third sounds play ahead of their star's pop. The index is counted
-                // inside the callback, so the first star to fire plays Star1 whatever its slot.
-                LeanTween.delayedCall(0.4f + collectedStars * 0.4f, () =>
+                resultScreen_starImgs[i].sprite = resultScreen_collectedStarSprite;
+                LeanTween.scale(resultScreen_starImgs[i].gameObject, Vector2.one * 1.1f, 0.4f).setEase(LeanTweenType.easeOutBack).setDelay(0.4f + collectedStars * 0.6f);
+                // The sound has the pop's delay. The index is counted inside the callback, so the
+                // first star to fire plays Star1 whatever its slot.
+                LeanTween.delayedCall(0.4f + collectedStars * 0.6f, () =>
                 {
                     if (starSoundToPlayIdx == 0)
                         levelMusicController.PlaySound(LevelMusicController.LevelSounds.Star1);
@@ -686,7 +681,7 @@ public class LevelUIController : MonoBehaviour
         (float a) => {
             fadeColor.a = a;
             faderImg.color = fadeColor;
-        }).setDelay(delay);
+        }).setDelay(delay).setUseEstimatedTime(true);
     }
 
     void FaderOut(float time, float delay)
@@ -700,7 +695,7 @@ public class LevelUIController : MonoBehaviour
             faderImg.color = fadeColor;
         }).setOnComplete(() => {
             faderImg.gameObject.SetActive(false);
-        }).setDelay(delay);
+        }).setDelay(delay).setUseEstimatedTime(true);
     }
 
     void PauseWindowIn()
@@ -708,7 +703,7 @@ public class LevelUIController : MonoBehaviour
         pauseWindowOutPos = pause_window.anchoredPosition;
         pause_window.gameObject.SetActive(true);
         FaderIn(0.35f, 0);
-        LeanTween.move(pause_window, Vector3.zero, 0.35f).setEase(LeanTweenType.easeOutBack).setDelay(0.1f);
+        LeanTween.move(pause_window, Vector3.zero, 0.35f).setEase(LeanTweenType.easeOutBack).setDelay(0.1f).setUseEstimatedTime(true);
     }
 
     void PauseWindowInOnAppPause()
@@ -733,7 +728,7 @@ public class LevelUIController : MonoBehaviour
         if (pauseWindowOutPos.magnitude == 0)
             pauseWindowOutPos = new Vector2(0f, -1250f);
 
-        LeanTween.move(pause_window, pauseWindowOutPos, 0.35f).setEase(LeanTweenType.easeOutSine).setOnComplete(OnClose);
+        LeanTween.move(pause_window, pauseWindowOutPos, 0.35f).setEase(LeanTweenType.easeOutSine).setOnComplete(OnClose).setUseEstimatedTime(true);
     }
 
     public void AnimateDistanceBarStar(int starID)
@@ -762,7 +757,7 @@ public class LevelUIController : MonoBehaviour
         (float a) => {
             bgColor.a = a;
             levelTransitionImg.color = bgColor;
-        }).setOnComplete(OnTweenEnd).setDelay(delay);
+        }).setOnComplete(OnTweenEnd).setDelay(delay).setUseEstimatedTime(true);
     }
 
     void CircleTransitionOut(float time, float delay)
