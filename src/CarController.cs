@@ -462,9 +462,7 @@ public class CarController : MonoBehaviour
             this.fuelAmount = maxFuel;
         }
 
-        // Compares the added amount, not the new total, with the blink threshold, so a small
-        // top-up leaves the warning running.
-        if (fuelAmount > fuelAmountToBlink)
+        if (this.fuelAmount > fuelAmountToBlink)
         {
             levelController.levelUIController.StopFuelIndicatorAnimation();
             isFuelIndicatorBlinking = false;
@@ -475,9 +473,7 @@ public class CarController : MonoBehaviour
     {
         for (int i = 0; i < wheelsToDriveIndexes.Length; i++)
         {
-            // Indexes the first N joints by position rather than through wheelsToDriveIndexes, so
-            // it only matches the driven wheels when those are the first ones.
-            wheelJoints[i].useMotor = false;
+            wheelJoints[wheelsToDriveIndexes[i]].useMotor = false;
         }
 
         if (this.turboAmount + turboAmount < maxTurbo)
@@ -570,9 +566,7 @@ public class CarController : MonoBehaviour
         {
             for (int i = 0; i < wheelsToDriveIndexes.Length; i++)
             {
-                // Uses the loop index directly rather than wheelsToDriveIndexes, so the seeded
-                // joints are the first N.
-                wheelJointMotors[i].motorSpeed = wheelRigidbodies[i].angularVelocity;
+                wheelJointMotors[wheelsToDriveIndexes[i]].motorSpeed = wheelRigidbodies[wheelsToDriveIndexes[i]].angularVelocity;
             }
 
             flag1 = false;
@@ -610,7 +604,7 @@ public class CarController : MonoBehaviour
         {
             for (int i = 0; i < wheelsToDriveIndexes.Length; i++)
             {
-                wheelJointMotors[i].motorSpeed = wheelRigidbodies[i].angularVelocity;
+                wheelJointMotors[wheelsToDriveIndexes[i]].motorSpeed = wheelRigidbodies[wheelsToDriveIndexes[i]].angularVelocity;
             }
 
             flag2 = false;
