@@ -33,31 +33,32 @@ public static class Host
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return "";
+        string Arg(int i) => i < w.Length ? w[i] : throw new ArgumentException("missing a name or number: " + line);
         switch (w[0])
         {
             case "wait":
-                EngineLoop.Run(float.Parse(w[1], inv));
+                EngineLoop.Run(float.Parse(Arg(1), inv));
                 return "";
             case "click":
-                Button button = Find(w[1]).GetComponent<Button>();
+                Button button = Find<Button>(Arg(1));
                 // A screen transition lies over the whole screen and takes the taps while it is up.
                 if (button.interactable && button.isActiveAndEnabled && GameObject.Find("Transition") == null && GameObject.Find("LevelTransition") == null)
                     button.onClick.Invoke();
                 break;
             case "press":
-                Find(w[1]).GetComponent<PointerEvents>().down.Invoke();
+                Find<PointerEvents>(Arg(1)).down.Invoke();
                 break;
             case "release":
-                Find(w[1]).GetComponent<PointerEvents>().up.Invoke();
+                Find<PointerEvents>(Arg(1)).up.Invoke();
                 break;
             case "key":
-                Input.PressKey(Enum.Parse<KeyCode>(w[1]));
+                Input.PressKey(Enum.Parse<KeyCode>(Arg(1)));
                 break;
             case "swipe":
-                Find(w[1]).GetComponent<HorizontalScrollSnap>().GoToScreen(int.Parse(w[2]));
+                Find<HorizontalScrollSnap>(Arg(1)).GoToScreen(int.Parse(Arg(2)));
                 break;
             case "hit":
-                Find(w[1]).SendMessage("OnTriggerEnter2D", Find(w[2]).GetComponent<Collider2D>());
+                Find(Arg(1)).SendMessage("OnTriggerEnter2D", Find<Collider2D>(Arg(2)));
                 break;
             case "show":
                 return Show();
@@ -69,6 +70,7 @@ public static class Host
     }
 
     static GameObject Find(string name) => GameObject.Find(name) ?? throw new ArgumentException("no active object named " + name);
+    static T Find<T>(string name) where T : Component => Find(name).GetComponent<T>() ?? throw new ArgumentException(name + " has no " + typeof(T).Name);
 
     static string Show()
     {

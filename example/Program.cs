@@ -11,7 +11,16 @@ public static class Program
         Host.Start();
         string line;
         while (!quit && (line = Console.ReadLine()) != null)
-            Console.Write(Host.Execute(line));
+        {
+            try
+            {
+                Console.Write(Host.Execute(line));
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException)
+            {
+                Console.WriteLine(e.Message);
+            }
+        }
         if (quit)
             Console.WriteLine("quit");
     }

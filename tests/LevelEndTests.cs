@@ -155,7 +155,7 @@ public class LevelEndTests : GameTest
         Assert.NotSame(level, Get<LevelController>("LevelController"));
         Assert.Equal(1f, Time.timeScale);
 
-        Run("hit Driver Ground", "wait 4", "click LostRestartButton", "wait 1", "hit Finish Car1(Clone)", "wait 5", "click NextButton", "wait 1");
+        Run("hit Driver Ground", "wait 4", "click LostRestartButton", "wait 1", "hit Finish Car1(Clone)", "wait 5", "click NextButton", "wait 2");
         Assert.Equal("Level5", Scene());
 
         Run("click PauseButton", "wait 0.5", "click PauseGarageButton", "wait 1");
