@@ -242,7 +242,6 @@ public class LTDescr
     public LTDescr setRepeat(int count) { loops = count <= 0 ? -1 : count - 1; return this; }
 
     public LTDescr setUseEstimatedTime(bool useEstimatedTime) { unscaled = useEstimatedTime; return this; }
-    public LTDescr setIgnoreTimeScale(bool ignoreTimeScale) { unscaled = ignoreTimeScale; return this; }
 
     public LTDescr pause() { paused = true; return this; }
     public LTDescr resume() { paused = false; return this; }

@@ -160,7 +160,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public T GetComponentInChildren<T>() => GetComponent<T>() != null ? GetComponent<T>() : transform.children.Select(c => c.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
