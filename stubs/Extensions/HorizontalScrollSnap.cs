@@ -18,13 +18,11 @@ namespace UnityEngine.UI.Extensions
         public UnityEvent<int> OnSelectionChangeEndEvent = new UnityEvent<int>();
 
         int targetPage = -1;
-        bool started;
 
         float PageWidth => GetComponent<RectTransform>().sizeDelta.x;
 
         void Start()
         {
-            started = true;
             _currentPage = StartingScreen;
             content.offsetMin = new Vector2(-StartingScreen * PageWidth, content.offsetMin.y);
             if (targetPage == _currentPage)
