@@ -207,7 +207,7 @@ public static class Scenes
             level.stars = new Image[3];
             for (int s = 0; s < 3; s++)
                 level.stars[s] = Kit.UI<Image>(n + "Star" + (s + 1), level.transform, (s - 1) * 30, -50);
-            level.shineImage = Kit.UI<Image>(n + "Shine", level.transform).gameObject;
+            level.shineImage = Kit.Hidden(n + "Shine", level.transform).gameObject;
             level.lockGameObject = Kit.Hidden(n + "Lock", level.transform).gameObject;
         }
         map.starsCountText = Kit.Text("MapStars", map.transform);

@@ -154,9 +154,9 @@ public class CarController : MonoBehaviour
         }
         else if (direction == -1)
         {
-            // Reverse motor target is motorPower / 2, so the ratio is halved to keep pitch on the
+            // Reverse motor target is motorPower / 2, so the ratio is doubled to keep pitch on the
             // same scale; it is not wrapped in Abs, so its sign follows the wheel spin.
-            engineSound.pitch = ((wheelRigidbodies[0].angularVelocity / motorPower) / 2) * 0.65f + 1f;
+            engineSound.pitch = ((wheelRigidbodies[0].angularVelocity / motorPower) * 2) * 0.65f + 1f;
         }
         else
         {

@@ -20,9 +20,12 @@ public class Driver : MonoBehaviour
         if (collision.gameObject.layer == 8 || collision.gameObject.layer == 18)
         {
             // Both flags stop a second hit or an out-of-fuel loss from triggering the ragdoll
-            // again.
+            // again. The loss is marked at once, as running out of fuel does, so the finish no
+            // longer counts during the delay before the lost screen.
             if (!isGameOver && !LevelController.isGameLost)
             {
+                LevelController.isGameLost = true;
+                levelController.carController.StopCar();
                 ApplyRagdol();
                 SlowDownTime();
             }

@@ -197,9 +197,10 @@ public class LevelUIController : MonoBehaviour
 
     void OnApplicationPause(bool pause)
     {
-        // A lost or finished level already shows its own screen, so the pause window must not open
-        // on top of it.
-        if (LevelController.isGameLost || Finish.isFinished)
+        // Only a pause opens the window; the resume call, and the one at startup, pass false. A lost
+        // or finished level already shows its own screen, so the pause window must not open on top
+        // of it.
+        if (!pause || LevelController.isGameLost || Finish.isFinished)
             return;
 
         // Tweens are cancelled rather than paused here, and the window is snapped into place

@@ -47,6 +47,8 @@ public class LevelUIObject : MonoBehaviour {
                 totalCollectedStars++;
             }
         }
+        // A level with all its stars collected shines.
+        shineImage.SetActive(totalCollectedStars == stars.Length);
     }
 
     public void OnClick() {

@@ -68,7 +68,7 @@ public class LevelEndTests : GameTest
     {
         ToLevel();
         CoinsManager.levelCoins = 30;
-        Run("hit Driver Car1(Clone)", "wait 1", "hit Driver Rocks", "wait 2.9");
+        Run("hit Driver Car1(Clone)", "wait 1", "hit Driver Rocks", "hit Finish Car1(Clone)", "wait 2.9");
         Assert.All(Get<Driver>("Driver").bonesRigidBodies, b => Assert.True(b.simulated));
         Assert.False(Get<UnityChan.SpringManager>("DriverRig").enabled);
         Assert.False(Active("DriverIK"));
@@ -136,7 +136,11 @@ public class LevelEndTests : GameTest
     [Fact]
     public void TheAppBeingPausedSnapsThePauseWindowInAndResumeStillWorks()
     {
-        ToLevel();
+        ToLevel().levelUIController.ShowText("FLIP", 1f);
+        EngineLoop.Broadcast("OnApplicationPause", false);
+        Run("wait 0.1");
+        Assert.False(Active("PauseWindow"));
+        Assert.True(Active("TrickText1"));
         EngineLoop.Broadcast("OnApplicationPause", true);
         Assert.Equal(0f, Y("PauseWindow"));
         Assert.Equal(0f, Time.timeScale);
