@@ -17,7 +17,7 @@ public class Finish : MonoBehaviour
     {
         // Only the first car-layer contact counts, and none after the game is lost; setting
         // isGameLost also keeps later loss checks from firing.
-        if (collision.gameObject.layer == 9 && !isFinished && !LevelController.isGameLost)
+        if (collision.gameObject.layer == (int)LAYERS.MOTORCYCLE && !isFinished && !LevelController.isGameLost)
         {
             LevelController.isGameLost = true;
             isFinished = true;

@@ -436,7 +436,7 @@ public class MenuController : MonoBehaviour
             }
             else
             {
-                upgradePrices[i].text = "MAX";
+                upgradePrices[i].text = TextManager.maxText;
                 upgradeButtons[i].interactable = false;
                 upgradePriceCoinIcons[i].SetActive(false);
             }
@@ -707,7 +707,7 @@ public class MenuController : MonoBehaviour
                 }
                 else
                 {
-                    upgradePrices[i].text = "MAX";
+                    upgradePrices[i].text = TextManager.maxText;
                     upgradeButtons[i].interactable = false;
                     upgradePriceCoinIcons[i].SetActive(false);
                 }
