@@ -123,10 +123,6 @@ public class LevelUIController : MonoBehaviour
         // mapLength is zero when start and finish share the same x. The later fill division then
         // gives NaN or infinity, and the fill is clamped afterwards.
         mapLength = mapFinish.position.x - mapStart.position.x;
-        float distBarWidth = distanceBar.rectTransform.rect.width;
-        float distBarLength = distBarWidth / mapLength;
-
-        bool[] currLevelStars = GameData.GetCollectedStars(GameData.GetActualLevel());
 
         if (!GameData.IsPedalsEnabled())
         {
@@ -740,7 +736,7 @@ public class LevelUIController : MonoBehaviour
         });
         // The shining star is scaled to zero first so it grows in once the default star has shrunk
         // away, 0.2s later.
-        shiningStarGameObjects[starID].gameObject.transform.localScale = Vector3.zero;
+        shiningStarGameObjects[starID].transform.localScale = Vector3.zero;
         LeanTween.scale(shiningStarGameObjects[starID], Vector2.one, 0.2f)
             .setOnStart(() => shiningStarGameObjects[starID].SetActive(true))
             .setDelay(0.2f);

@@ -11,7 +11,7 @@ public class MapController : MonoBehaviour {
 
     [Space(15), Header("Map"), Space(5)]
     public TextMeshProUGUI starsCountText;
-    public UnityEngine.UI.Extensions.HorizontalScrollSnap mapScrollSnap;
+    public HorizontalScrollSnap mapScrollSnap;
     public RectTransform scrollContentContainer;
     public Image[] backgroundImages;
     public Image[] foregroundImage;

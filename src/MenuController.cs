@@ -113,7 +113,7 @@ public class MenuController : MonoBehaviour
 
     private void OnEnable()
     {
-        float screenRatio = (float)Screen.width / (float)Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
         // A screen ratio up to 1.61 covers 16:10 (1.6) and narrower screens. On these the scroll
         // snap steps 0.625 of a page, so neighbouring cars stay partly visible.
         if (screenRatio <= 1.61f)

@@ -22,7 +22,6 @@ public class SplashLoader : MonoBehaviour {
     }
 
     private void StartDallefenLogoAnimation() {
-        Vector3 originSclae = dallefenLogoRT.localScale;
         Color inlLogoColor = dallefenLogoImg.color;
         // The logo grows to unit scale and fades in over the same window starting at 2 s, then
         // fades out from 5 s to 6 s; the menu loads only when the fade-out completes.
