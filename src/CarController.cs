@@ -62,8 +62,8 @@ public class CarController : MonoBehaviour
 
     // Particle system variables
     ParticleSystem.EmissionModule[] wheelPSEmissionModules;
-    ParticleSystem.ForceOverLifetimeModule turboPSForceOberLifeTimeModule;
-    ParticleSystem.EmissionModule turboPSEmmisionModule;
+    ParticleSystem.ForceOverLifetimeModule turboPSForceOverLifetimeModule;
+    ParticleSystem.EmissionModule turboPSEmissionModule;
 
     // Variables for fuel indicator
     float fuelAmountToBlink;
@@ -81,16 +81,16 @@ public class CarController : MonoBehaviour
 
     bool isStarted = false;
 
-    bool flag1 = true;
-    bool flag2 = true;
+    bool seedGasMotor = true;
+    bool seedBrakeMotor = true;
 
     bool inCollision = false;
 
     private void Start()
     {
         wheelPSEmissionModules = new ParticleSystem.EmissionModule[wheelParticleSystems.Length];
-        turboPSForceOberLifeTimeModule = turboParticleSystems.forceOverLifetime;
-        turboPSEmmisionModule = turboParticleSystems.emission;
+        turboPSForceOverLifetimeModule = turboParticleSystems.forceOverLifetime;
+        turboPSEmissionModule = turboParticleSystems.emission;
 
         for (int i = 0; i < wheelParticleSystems.Length; i++)
         {
@@ -222,16 +222,16 @@ public class CarController : MonoBehaviour
                 // switched off.
                 if (carsRigidbody_RB2D.velocity.magnitude > 6)
                 {
-                    turboPSForceOberLifeTimeModule.x = -carsRigidbody_RB2D.velocity.x * carsRigidbody_RB2D.velocity.magnitude * .5f;
-                    turboPSForceOberLifeTimeModule.y = -carsRigidbody_RB2D.velocity.y * carsRigidbody_RB2D.velocity.magnitude * .5f;
+                    turboPSForceOverLifetimeModule.x = -carsRigidbody_RB2D.velocity.x * carsRigidbody_RB2D.velocity.magnitude * .5f;
+                    turboPSForceOverLifetimeModule.y = -carsRigidbody_RB2D.velocity.y * carsRigidbody_RB2D.velocity.magnitude * .5f;
                     // Emission rate ranges 20 to 35.
-                    turboPSEmmisionModule.rateOverTime = Mathf.Clamp(carsRigidbody_RB2D.velocity.magnitude, 15, 30) + 5;
+                    turboPSEmissionModule.rateOverTime = Mathf.Clamp(carsRigidbody_RB2D.velocity.magnitude, 15, 30) + 5;
                 }
                 else
                 {
-                    turboPSEmmisionModule.rateOverTime = 0;
-                    turboPSForceOberLifeTimeModule.x = 0;
-                    turboPSForceOberLifeTimeModule.y = 0;
+                    turboPSEmissionModule.rateOverTime = 0;
+                    turboPSForceOverLifetimeModule.x = 0;
+                    turboPSForceOverLifetimeModule.y = 0;
                 }
 
                 // Push fades linearly to zero at maxTurboSpeed; e.g. speed 15 with max 20 gives
@@ -267,8 +267,8 @@ public class CarController : MonoBehaviour
                 wheelRigidbodies[wheelsToDriveIndexes[i]].angularVelocity = Mathf.Lerp(wheelRigidbodies[wheelsToDriveIndexes[0]].angularVelocity, 0, Time.deltaTime * decelerationSpeed * .4f);
             }
 
-            flag1 = true;
-            flag2 = true;
+            seedGasMotor = true;
+            seedBrakeMotor = true;
 
             if (direction == 1)
             {
@@ -560,16 +560,16 @@ public class CarController : MonoBehaviour
 
         direction = 1;
 
-        // flag1 makes the motor seed from current wheel spin only once per press, so the Lerp
-        // starts from the real speed instead of a stale target.
-        if (flag1 && !isEnoughTurbo)
+        // seedGasMotor makes the motor seed from current wheel spin only once per press, so the
+        // Lerp starts from the real speed instead of a stale target.
+        if (seedGasMotor && !isEnoughTurbo)
         {
             for (int i = 0; i < wheelsToDriveIndexes.Length; i++)
             {
                 wheelJointMotors[wheelsToDriveIndexes[i]].motorSpeed = wheelRigidbodies[wheelsToDriveIndexes[i]].angularVelocity;
             }
 
-            flag1 = false;
+            seedGasMotor = false;
         }
     }
 
@@ -579,8 +579,8 @@ public class CarController : MonoBehaviour
         { return; }
 
         direction = 0;
-        flag1 = true;
-        flag2 = true;
+        seedGasMotor = true;
+        seedBrakeMotor = true;
     }
 
     public void BrakeDown()
@@ -600,14 +600,14 @@ public class CarController : MonoBehaviour
 
         direction = -1;
 
-        if (flag2 && !isEnoughTurbo)
+        if (seedBrakeMotor && !isEnoughTurbo)
         {
             for (int i = 0; i < wheelsToDriveIndexes.Length; i++)
             {
                 wheelJointMotors[wheelsToDriveIndexes[i]].motorSpeed = wheelRigidbodies[wheelsToDriveIndexes[i]].angularVelocity;
             }
 
-            flag2 = false;
+            seedBrakeMotor = false;
         }
     }
 
@@ -617,8 +617,8 @@ public class CarController : MonoBehaviour
         { return; }
 
         direction = 0;
-        flag1 = true;
-        flag2 = true;
+        seedGasMotor = true;
+        seedBrakeMotor = true;
     }
 
     // Checks wheels distance to ground (is wheels on ground)

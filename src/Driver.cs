@@ -26,7 +26,7 @@ public class Driver : MonoBehaviour
             {
                 LevelController.isGameLost = true;
                 levelController.carController.StopCar();
-                ApplyRagdol();
+                ApplyRagdoll();
                 SlowDownTime();
             }
         }
@@ -45,7 +45,7 @@ public class Driver : MonoBehaviour
         });
     }
 
-    public void ApplyRagdol()
+    public void ApplyRagdoll()
     {
         isGameOver = true;
 

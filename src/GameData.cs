@@ -80,7 +80,7 @@ public static class GameData
         return carIdx == 0 || PlayerPrefsX.GetBool("carUnlocked" + carIdx);
     }
 
-    public static void UnlockedCar(int carIdx)
+    public static void UnlockCar(int carIdx)
     {
         PlayerPrefsX.SetBool("carUnlocked" + carIdx, true);
     }

@@ -170,8 +170,8 @@ public class LevelUIController : MonoBehaviour
         var carPos = levelController.carController.transform.position.x - mapStart.position.x;
         // This is the fraction of the track covered, negative before the start and above 1 past
         // the finish. Clamp01 keeps the bar fill in 0..1.
-        float posRevMapPer = carPos / mapLength;
-        float mapRange = Mathf.Clamp01(posRevMapPer);
+        float carPosFraction = carPos / mapLength;
+        float mapRange = Mathf.Clamp01(carPosFraction);
         distanceBar.fillAmount = mapRange; // for distance bar
 
         // The hand moves from the index 0 angle toward the index 1 angle as the amount grows. The

@@ -35,7 +35,7 @@ public class MapController : MonoBehaviour {
 
     private Color fadeColor;
 
-    private bool firsStart;
+    private bool firstStart;
 
     private void Start() {
         mapScrollSnapRectTransform = mapScrollSnap.GetComponent<RectTransform>();
@@ -47,7 +47,7 @@ public class MapController : MonoBehaviour {
         fadeColor = Color.white;
 
         SetLevelUIObjects();
-        SetCollectedStartsCount();
+        SetCollectedStarsCount();
         SetStartScreen();
     }
 
@@ -102,7 +102,7 @@ public class MapController : MonoBehaviour {
         foregroundImage[page + 1].color = fadeColor;
     }
 
-    private void SetCollectedStartsCount() {
+    private void SetCollectedStarsCount() {
         int starsCount = 0;
         // Assumes three stars per level for the total shown, as in "12/45".
         int levelStarsCount = levelUIObjects.Length * 3;
@@ -114,7 +114,7 @@ public class MapController : MonoBehaviour {
     }
 
     public void FirstStart() {
-        firsStart = true;
+        firstStart = true;
     }
 
     public void SetLevelUIObjects() {

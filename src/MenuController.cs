@@ -190,7 +190,7 @@ public class MenuController : MonoBehaviour
     {
         // The snap's own speed is saved here and restored after the sweep, so the faster speed of
         // 5 only applies to the intro.
-        float transitonSpeed = carsHorizontalScrollSnap.transitionSpeed;
+        float transitionSpeed = carsHorizontalScrollSnap.transitionSpeed;
         carsHorizontalScrollSnap.transitionSpeed = 5f;
 
         yield return new WaitForSeconds(delay);
@@ -202,7 +202,7 @@ public class MenuController : MonoBehaviour
             carsHorizontalScrollSnap.GoToScreen(pageNumber);
             yield return null;
         }
-        carsHorizontalScrollSnap.transitionSpeed = transitonSpeed;
+        carsHorizontalScrollSnap.transitionSpeed = transitionSpeed;
 
         // The flag is stored only after the sweep ends. Until the key exists, CarChanged ignores
         // page changes, so the pages passed during the sweep never overwrite the saved car.
@@ -457,7 +457,7 @@ public class MenuController : MonoBehaviour
         // upgrade panel because the car now counts as unlocked.
         CoinsManager.Buy(carPrice);
 
-        GameData.UnlockedCar(carIdx);
+        GameData.UnlockCar(carIdx);
 
         //update coins UI
         UpdateCoinsText();

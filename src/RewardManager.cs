@@ -39,7 +39,7 @@ public class RewardManager : MonoBehaviour
     public void OnEnable()
     {
         SetRewards();
-        if (IsRewardAviable()) menuUIController.StartRewardBtnAnimation();
+        if (IsRewardAvailable()) menuUIController.StartRewardBtnAnimation();
     }
 
     private void SaveUnlockedRewards()
@@ -159,24 +159,24 @@ public class RewardManager : MonoBehaviour
             ResetRewards();
         }
 
-        if (!IsRewardAviable()) menuUIController.StopRewardBtnAnimation();
+        if (!IsRewardAvailable()) menuUIController.StopRewardBtnAnimation();
 
         menuUIController.UpdateCoinsText();
         menuUIController.SetBottomPanels();
     }
 
 
-    public bool IsRewardAviable()
+    public bool IsRewardAvailable()
     {
-        var isAviable = false;
+        var isAvailable = false;
         for (var i = 0; i < unlockedRewards.Length; i++)
             if (!collectedRewards[i] && unlockedRewards[i])
             {
-                isAviable = true;
+                isAvailable = true;
                 break;
             }
 
-        return isAviable;
+        return isAvailable;
     }
 
     public static void SetRewardNotification()

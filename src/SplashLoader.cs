@@ -22,12 +22,12 @@ public class SplashLoader : MonoBehaviour {
     }
 
     private void StartDallefenLogoAnimation() {
-        Color inlLogoColor = dallefenLogoImg.color;
+        Color logoColor = dallefenLogoImg.color;
         // The logo grows to unit scale and fades in over the same window starting at 2 s, then
         // fades out from 5 s to 6 s; the menu loads only when the fade-out completes.
         LeanTween.scale(dallefenLogoRT, Vector3.one, 1.5f).setDelay(2f);
-        LeanTween.value(0f, 1f, 1f).setOnUpdate(a => { inlLogoColor.a = a; dallefenLogoImg.color = inlLogoColor; }).setDelay(2f);
-        LeanTween.value(1f, 0f, 1f).setOnUpdate(a => { inlLogoColor.a = a; dallefenLogoImg.color = inlLogoColor; }).setOnComplete(() => { LoadMainMenu(); }).setDelay(5f);
+        LeanTween.value(0f, 1f, 1f).setOnUpdate(a => { logoColor.a = a; dallefenLogoImg.color = logoColor; }).setDelay(2f);
+        LeanTween.value(1f, 0f, 1f).setOnUpdate(a => { logoColor.a = a; dallefenLogoImg.color = logoColor; }).setOnComplete(() => { LoadMainMenu(); }).setDelay(5f);
     }
 
     private void LoadMainMenu() {

@@ -7,7 +7,7 @@ public class WaterSurface : MonoBehaviour {
     public Renderer frontSurfaceRenderer;
 
     private Mesh backSurfaceMesh;
-    private Mesh frontSurfacemesh;
+    private Mesh frontSurfaceMesh;
     public float scrollSpeed = 0.1f;
     public float scrollSpeed2 = 0.1f;
     private bool animateSurface;
@@ -25,8 +25,8 @@ public class WaterSurface : MonoBehaviour {
 
         // Reading .mesh gives this renderer its own mesh instance, so the edits do not change the
         // shared asset.
-        frontSurfacemesh = frontSurfaceRenderer.gameObject.GetComponent<MeshFilter>().mesh;
-        Vector3[] frontMeshVertices = frontSurfacemesh.vertices;
+        frontSurfaceMesh = frontSurfaceRenderer.gameObject.GetComponent<MeshFilter>().mesh;
+        Vector3[] frontMeshVertices = frontSurfaceMesh.vertices;
         Vector3 vertices1 = frontMeshVertices[1];
         Vector3 vertices3 = frontMeshVertices[3];
         // Moves two front vertices 0.01 apart horizontally and two back vertices likewise; this
@@ -35,7 +35,7 @@ public class WaterSurface : MonoBehaviour {
         vertices3.x += 0.01f;
         frontMeshVertices[1] = vertices1;
         frontMeshVertices[3] = vertices3;
-        frontSurfacemesh.vertices = frontMeshVertices;
+        frontSurfaceMesh.vertices = frontMeshVertices;
 
         backSurfaceMesh = backSurfaceRenderer.gameObject.GetComponent<MeshFilter>().mesh;
         Vector3[] backMeshVertices = backSurfaceMesh.vertices;

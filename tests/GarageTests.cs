@@ -17,7 +17,7 @@ public class GarageTests : GameTest
         Menu.CarChanged(2);
         Assert.Equal(0, GameData.GetActualCarIndex());
         Run("wait 3");
-        GameData.UnlockedCar(1);
+        GameData.UnlockCar(1);
         GameData.IncreaseCarUpdateLevel(1, 2);
         Run("swipe Cars 1", "wait 2");
         MenuController m = Menu;

@@ -58,7 +58,7 @@ public class MenuTests : GameTest
     [Fact]
     public void TheMenuOpensWithTheFirstStartsSweepAndLaterOnTheSavedCar()
     {
-        GameData.UnlockedCar(1);
+        GameData.UnlockCar(1);
         Run("wait 6.5");
         Assert.Equal(-2400f, CarsOffset);
         Run("wait 1");
