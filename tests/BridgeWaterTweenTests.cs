@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level's bridges and water (J24, J25) and the tween test scripts on their objects (J26).</summary>
+/// <summary>The level's bridges and water and the tween test scripts on their objects.</summary>
 public class BridgeWaterTweenTests : GameTest
 {
     static float Z(string name) => Mathf.DeltaAngle(0f, GameObject.Find(name).transform.eulerAngles.z);

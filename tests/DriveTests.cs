@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Driving a level (J14-J19): start, pedals and fuel, pickups, flips and airtime, camera zoom.</summary>
+/// <summary>Driving a level: start, pedals and fuel, pickups, flips and airtime, camera zoom.</summary>
 public class DriveTests : GameTest
 {
     static CarController Drive(int level = 0, int car = 0) => ToLevel(level, car).carController;

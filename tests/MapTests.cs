@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The level map (J12) and playing a level from it (J13).</summary>
+/// <summary>The level map and playing a level from it.</summary>
 public class MapTests : GameTest
 {
     static MapController OpenMap()
